@@ -63,7 +63,7 @@ namespace Gartavia.Services
                     break;
 
                 case ENode.Mainnet:
-                    api = "https://mainnet-api.gartavia.example/";
+                    api = configuration["MainnetIP"];
                     break;
 
                 default:

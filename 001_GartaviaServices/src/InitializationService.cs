@@ -27,7 +27,7 @@ namespace Gartavia.Services
         /// Initialize overwrites it with the operator's choice, and SwitchNode can change it at any
         /// time afterwards.
         /// </summary>
-        private ENode _node = ENode.testnet;
+        private ENode _node = ENode.Testnet;
         private readonly IProximaxBlockchainPortal blockchainPortal;
         /// <summary>
         /// Static, so every instance writes to one shared logger, and each new instance's
@@ -56,7 +56,7 @@ namespace Gartavia.Services
             cryptographyService = new Gartavia.Core.Crypto.CryptographyService();
             // Runs on every construction and reassigns the static logger, so the most recently
             // built instance decides where all instances log.
-            _logger = LoggerFactory.GetLogger(Gartavia.Utilities.Models.ELogger.faili);
+            _logger = LoggerFactory.GetLogger(Gartavia.Utilities.Models.ELogger.FILE);
         }
         public ENode GetActiveNode()
         {

@@ -66,9 +66,9 @@ namespace Gartavia.Core.ProximaX
 
         /// <summary>
         /// Returns a new SiriusClient on every call, so one request that calls this several times
-        /// talks to several client objects. The outcome by node: Xall goes to
-        /// ProximaxTestnet1NodeURL, Xtra to ProximaxMainnetNodeURL, and Xrun, Xstore and any other
-        /// value to ProximaxTestnet2NodeURL.
+        /// talks to several client objects. The outcome by node: Staging1 goes to
+        /// ProximaxTestnet1NodeURL, Mainnet to ProximaxMainnetNodeURL, and Staging2, Testnet and any
+        /// other value to ProximaxTestnet2NodeURL.
         /// </summary>
         private SiriusClient GetActiveClient(ENode node)
         {
@@ -81,16 +81,16 @@ namespace Gartavia.Core.ProximaX
             var mSiriusClient = new SiriusClient(xTest_URL); //Default to Testnet2
             switch (node)
             {
-                case ENode.Xall:
+                case ENode.Staging1:
                     mSiriusClient = (mSiriusClient.Host == xRun_URL) ? mSiriusClient : new SiriusClient(xRun_URL);
                     break;
-                case ENode.Xrun:
+                case ENode.Staging2:
                     mSiriusClient = (mSiriusClient.Host == xRun_URL) ? mSiriusClient : new SiriusClient(xTest_URL);
                     break;
-                case ENode.Xstore:
+                case ENode.Testnet:
                     mSiriusClient = (mSiriusClient.Host == xRun_URL) ? mSiriusClient : new SiriusClient(xTest_URL);
                     break;
-                case ENode.Xtra:
+                case ENode.Mainnet:
                     mSiriusClient = (mSiriusClient.Host == xMain_URL) ? mSiriusClient : new SiriusClient(xMain_URL);
                     break;
                 default:
@@ -123,17 +123,16 @@ namespace Gartavia.Core.ProximaX
                 // Despite its name, this account is built from DeveloperPrivateKey and is the one
                 // that signs the aggregate.
                 var gamerAccount = Account.CreateFromPrivateKey(mEnvPrivateKey, networkType);
-                // GamerWalletAddress is parsed here as a raw address, and the node must already
-                // know that account, because its PublicAccount is needed to name it as signer of
-                // the second inner transfer.
-                var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromRawAddress(transactionRequest.GamerWalletAddress));
+                // GamerWalletAddress is the gamer's public key, turned into an address for the
+                // current network type, and the node must already know that account, because its
+                // PublicAccount is needed to name it as signer of the second inner transfer.
+                var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromPublicKey(transactionRequest.GamerWalletAddress, networkType));
                 var developerPublicAccount = gamerAccountInfo.PublicAccount;
 
                 var mMosaics = new List<Mosaic>();
                 var mGamerMosaics = new List<Mosaic>(); 
                 var mInnerTransactions = new List<SiriusTransaction>();
 
-                mGamerMosaics.Add(new Mosaic(new NamespaceId(transactionRequest.GamerToken), Convert.ToUInt64(transactionRequest.GamerTokenAmount)));
                 // If building a NamespaceId from the token string throws, the same string is read
                 // as a MosaicId instead. A bad amount makes Convert.ToUInt64 throw in both
                 // branches, so it ends in the outer catch and the method returns null. For
@@ -238,8 +237,8 @@ namespace Gartavia.Core.ProximaX
 
                 _logger.LogData(networkType.ToString());
                 var gamerAccount = Account.CreateFromPrivateKey(mEnvPrivateKey, networkType);
-                // Unlike the other methods, GamerWalletAddress is read here as a public key and
-                // turned into an address for the current network type.
+                // GamerWalletAddress is read here as a public key and turned into an address for
+                // the current network type.
                 var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromPublicKey(transactionRequest.GamerWalletAddress, networkType));
                 var developerPublicAccount = gamerAccountInfo.PublicAccount;
 
@@ -417,9 +416,9 @@ namespace Gartavia.Core.ProximaX
 
                 var networkType = await GetActiveClient(transactionRequest.Node).NetworkHttp.GetNetworkType();
                 var developerAccount = Account.CreateFromPrivateKey(mEnvPrivateKey, networkType);
-                // As in the exchange method, GamerWalletAddress is a raw address whose account
+                // As in the exchange method, GamerWalletAddress is a public key whose account
                 // must already be known to the node.
-                var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromRawAddress(transactionRequest.GamerWalletAddress));
+                var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromPublicKey(transactionRequest.GamerWalletAddress, networkType));
                 var gamerPublicAccount = gamerAccountInfo.PublicAccount;
 
                 var mMosaics = new List<Mosaic>();

@@ -98,24 +98,24 @@ namespace Gartavia.API.Controllers.V1
                     };
                 }
 
-                ENode eNode = ENode.TESTNET;
+                ENode eNode = ENode.Testnet;
 
                 switch (node)
                 {
                     case "staging1":
-                        eNode = ENode.STAGING1;
+                        eNode = ENode.Staging1;
                         break;
                     case "staging2":
-                        eNode = ENode.STAGING2;
+                        eNode = ENode.Staging2;
                         break;
                     case "testnet":
-                        eNode = ENode.TESTNET;
+                        eNode = ENode.Testnet;
                         break;
                     case "mainnet":
-                        eNode = ENode.MAINNET;
+                        eNode = ENode.Mainnet;
                         break;
                     default:
-                        eNode = ENode.TESTNET;
+                        eNode = ENode.Testnet;
                         break;
                 }
 
@@ -173,21 +173,21 @@ namespace Gartavia.API.Controllers.V1
                 };
             }
 
-            ENode eNode = ENode.TESTNET;
+            ENode eNode = ENode.Testnet;
 
             switch (node)
             {
                 case "staging1":
-                    eNode = ENode.STAGING1;
+                    eNode = ENode.Staging1;
                     break;
                 case "staging2":
-                    eNode = ENode.STAGING2;
+                    eNode = ENode.Staging2;
                     break;
                 case "testnet":
-                    eNode = ENode.TESTNET;
+                    eNode = ENode.Testnet;
                     break;
                 case "mainnet":
-                    eNode = ENode.MAINNET;
+                    eNode = ENode.Mainnet;
                     break;
                 default:
                     break;

@@ -1,0 +1,6 @@
+namespace Gartavia.Core.Interface
+{
+    public interface ICryptographyService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Gartavia.Utilities.Interface
+{
+    public interface IGartaviaValidator
+    {
+    }
+}

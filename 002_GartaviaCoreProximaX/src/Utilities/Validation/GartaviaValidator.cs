@@ -1,0 +1,8 @@
+using Gartavia.Utilities.Interface;
+
+namespace Gartavia.Utilities.Validation
+{
+    public class GartaviaValidator : IGartaviaValidator
+    {
+    }
+}
