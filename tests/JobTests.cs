@@ -62,9 +62,12 @@ namespace Gartavia.Tests
         {
             var json = await Api.Json(HttpMethod.Post, "api/v1/transactions/airdrop", ("TokenId", "gartavia.gold"), ("Amount", "5"), ("Auth", "alice-api-key"));
 
+            var hash = json.GetProperty("viewModel").GetProperty("hash").GetString();
+            var onNode = await new HttpClient().GetAsync($"http://127.0.0.1:5181/transaction/{hash}/status");
+
             Assert.True(json.GetProperty("success").GetBoolean());
             Assert.Equal("TRANSFER", json.GetProperty("viewModel").GetProperty("type").GetString());
-            Assert.Equal(64, json.GetProperty("viewModel").GetProperty("hash").GetString().Length);
+            Assert.Equal(HttpStatusCode.OK, onNode.StatusCode);
         }
 
         [Fact]
