@@ -43,7 +43,6 @@ namespace ProximaX.Sirius.Chain.Sdk.Model.Transactions.Builders
             transaction.NetworkType = networkType;
             transaction.Deadline = deadline;
             transaction.Signer = signer;
-            transaction.MaxFee = 0;
             transaction.MaxFee = (ulong)transaction.ToBytes().Length * (ulong)feeCalculationStrategy;
             return transaction;
         }
