@@ -18,6 +18,8 @@ namespace Gartavia.Core.Crypto
             /// <summary>
             /// Made once per process; only its holder can read what EncryptAsymmetric keeps.
             /// </summary>
+            private const int NonceSize = 12;
+            private const int TagSize = 16;
             private static readonly RSA _rsa = RSA.Create(2048);
             private static readonly ConcurrentDictionary<string, byte[]> _asymmetric = new ConcurrentDictionary<string, byte[]>();
             private static string _encrypted;
@@ -37,11 +39,11 @@ namespace Gartavia.Core.Crypto
             /// </summary>
             public static string Encrypt(string plainText, string key)
             {
-                var nonce = RandomNumberGenerator.GetBytes(12);
+                var nonce = RandomNumberGenerator.GetBytes(NonceSize);
                 var plain = Encoding.UTF8.GetBytes(plainText);
                 var cipher = new byte[plain.Length];
-                var tag = new byte[16];
-                using (var aes = new AesGcm(DeriveKey(key), tag.Length))
+                var tag = new byte[TagSize];
+                using (var aes = new AesGcm(DeriveKey(key), TagSize))
                 {
                     aes.Encrypt(nonce, plain, cipher, tag);
                 }
@@ -57,11 +59,11 @@ namespace Gartavia.Core.Crypto
                 if (_encrypted == null || key == null)
                     return null;
                 var data = Convert.FromBase64String(_encrypted);
-                var plain = new byte[data.Length - 28];
+                var plain = new byte[data.Length - NonceSize - TagSize];
                 try
                 {
-                    using var aes = new AesGcm(DeriveKey(key), 16);
-                    aes.Decrypt(data.AsSpan(0, 12), data.AsSpan(28), data.AsSpan(12, 16), plain);
+                    using var aes = new AesGcm(DeriveKey(key), TagSize);
+                    aes.Decrypt(data.AsSpan(0, NonceSize), data.AsSpan(NonceSize + TagSize), data.AsSpan(NonceSize, TagSize), plain);
                 }
                 catch (CryptographicException)
                 {
