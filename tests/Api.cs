@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -74,6 +76,26 @@ namespace Gartavia.Tests
         {
             var response = await Send(method, path, await GetToken(), form);
             return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        }
+
+        /// <summary>
+        /// Runs the action and gives what was printed meanwhile, the stand-in server's platform
+        /// notices among it.
+        /// </summary>
+        public static async Task<string> Printed(Func<Task> action)
+        {
+            var output = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(printed));
+            try
+            {
+                await action();
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            return printed.ToString();
         }
 
         private static IHost Start()

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -26,9 +27,14 @@ namespace Gartavia.Tests
         public async Task GetToken_AnswersTheTokenDetails()
         {
             var json = await Api.Json(HttpMethod.Get, "api/v1/tokens/gartavia.gold");
+            var crossSite = new HttpRequestMessage(HttpMethod.Get, "api/v1/tokens/gartavia.gold");
+            crossSite.Headers.Add("Origin", "http://other.example");
+            crossSite.Headers.TryAddWithoutValidation("Authorization", "Bearer " + Api.Token);
+            var crossSiteResponse = await Api.Client.SendAsync(crossSite);
 
             Assert.True(json.GetProperty("success").GetBoolean());
             Assert.Equal("GOLD", json.GetProperty("viewModel").GetProperty("symbol").GetString());
+            Assert.False(crossSiteResponse.Headers.Contains("Access-Control-Allow-Credentials"));
         }
 
         [Fact]
@@ -67,6 +73,7 @@ namespace Gartavia.Tests
 
             Assert.True(json.GetProperty("success").GetBoolean());
             Assert.Equal("TRANSFER", json.GetProperty("viewModel").GetProperty("type").GetString());
+            Assert.Equal(0, json.GetProperty("viewModel").GetProperty("status").GetInt32());
             Assert.Equal(HttpStatusCode.OK, onNode.StatusCode);
         }
 
@@ -75,9 +82,15 @@ namespace Gartavia.Tests
         {
             var json = await Api.Json(HttpMethod.Post, "api/v1/transactions/distribute", ("TokenId", "gartavia.gold"), ("Amount", "2"), ("Auth", "alice-api-key"));
             var aggregate = (AggregateTransaction)Transaction.FromPayload(json.GetProperty("viewModel").GetProperty("payload").GetString());
+            // On a server whose locale writes decimals with a comma, the platform still gets 2.5.
+            var (culture, defaultCulture) = (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture);
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            var printed = await Api.Printed(() => Api.Json(HttpMethod.Post, "api/v1/transactions/distribute", ("TokenId", "gartavia.gold"), ("Amount", "2,5"), ("Auth", "alice-api-key")));
+            (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture) = (culture, defaultCulture);
 
             Assert.True(json.GetProperty("success").GetBoolean());
             Assert.Equal(2UL, aggregate.InnerTransactions.OfType<TransferTransaction>().Last().Mosaics.Single().Amount);
+            Assert.Contains("&incomingTokenAmount=2.5&", printed);
         }
 
         [Fact]
@@ -92,10 +105,13 @@ namespace Gartavia.Tests
         [Fact]
         public async Task Receive_AnswersAReceiveAggregate()
         {
-            var json = await Api.Json(HttpMethod.Post, "api/v1/transactions/receive", ("GamerToken", "gartavia.gem"), ("GamerTokenAmount", "1"), ("Auth", "bob-api-key"));
+            var json = default(System.Text.Json.JsonElement);
+            var printed = await Api.Printed(async () => json = await Api.Json(HttpMethod.Post, "api/v1/transactions/receive", ("DeveloperToken", "gartavia.gold"), ("DeveloperTokenAmount", "9"), ("GamerToken", "gartavia.gem"), ("GamerTokenAmount", "1"), ("Auth", "bob-api-key")));
 
             Assert.True(json.GetProperty("success").GetBoolean());
             Assert.Equal("AGGREGATECOMPLETE", json.GetProperty("viewModel").GetProperty("type").GetString());
+            Assert.Contains("userId=1002&incomingToken=gartavia.gem&outgoingToken=gartavia.gem&", printed);
+            Assert.Contains("&incomingTokenAmount=0&outgoingTokenAmount=1", printed);
         }
 
         [Fact]

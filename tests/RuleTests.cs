@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -32,6 +33,18 @@ namespace Gartavia.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, (await Api.Send(HttpMethod.Get, $"api/v1/transactions/{token}", token + "x")).StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, (await Api.Send(HttpMethod.Patch, "api/v1/nodes/testnet", null)).StatusCode);
             Assert.Equal(HttpStatusCode.Forbidden, (await Api.Send(HttpMethod.Patch, "api/v1/nodes/testnet", token.ToUpperInvariant())).StatusCode);
+
+            // The key alone, with no scheme before it, is refused like a wrong key.
+            var transfer = new FormUrlEncodedContent(new Dictionary<string, string> { ["TokenId"] = "gartavia.gold", ["Amount"] = "1", ["Auth"] = "alice-api-key" });
+            var exchange = new FormUrlEncodedContent(new Dictionary<string, string> { ["DeveloperToken"] = "gartavia.gold", ["DeveloperTokenAmount"] = "1", ["GamerToken"] = "gartavia.gem", ["GamerTokenAmount"] = "1", ["Auth"] = "alice-api-key" });
+            foreach (var (path, form) in new (string, HttpContent)[] {
+                ("api/v1/tokens/gartavia.gold", null), ("api/v1/users/alice-api-key/tokens/gartavia.gem", null), ("api/v1/users/alice-api-key/tokens", null), ($"api/v1/transactions/{token}", null),
+                ("api/v1/transactions/airdrop", transfer), ("api/v1/transactions/distribute", transfer), ("api/v1/transactions/exchange", exchange), ("api/v1/transactions/receive", exchange) })
+            {
+                var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, path) { Content = form };
+                request.Headers.TryAddWithoutValidation("Authorization", token);
+                Assert.Equal(HttpStatusCode.Unauthorized, (await Api.Client.SendAsync(request)).StatusCode);
+            }
         }
 
         [Fact]

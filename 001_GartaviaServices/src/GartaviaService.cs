@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -295,7 +296,10 @@ namespace Gartavia.Services
             try
             {
                 var client = new RestClient(GetActiveAPI());
-                var request = new RestRequest($"/transactions/receive?userId={userId}&token={tokenId}&amount={amount}");
+                var request = new RestRequest("/transactions/receive");
+                request.AddQueryParameter("userId", userId);
+                request.AddQueryParameter("token", tokenId);
+                request.AddQueryParameter("amount", amount.ToString(CultureInfo.InvariantCulture));
                 request.Method = Method.POST;
                 var response = await client.ExecuteAsync<object>(request);
                 if (response.IsSuccessful)
@@ -329,7 +333,13 @@ namespace Gartavia.Services
             try
             {
                 var client = new RestClient(GetActiveAPI());
-                var request = new RestRequest($"/transactions/exchange?userId={userId}&incomingToken={outgoingTokenId}&outgoingToken={incomingTokenId}&payload={payload}&incomingTokenAmount={outgoingTokenAmount}&outgoingTokenAmount={incomingTokenAmount}");
+                var request = new RestRequest("/transactions/exchange");
+                request.AddQueryParameter("userId", userId);
+                request.AddQueryParameter("incomingToken", outgoingTokenId);
+                request.AddQueryParameter("outgoingToken", incomingTokenId);
+                request.AddQueryParameter("payload", payload);
+                request.AddQueryParameter("incomingTokenAmount", outgoingTokenAmount.ToString(CultureInfo.InvariantCulture));
+                request.AddQueryParameter("outgoingTokenAmount", incomingTokenAmount.ToString(CultureInfo.InvariantCulture));
                 request.Method = Method.POST;
                 var response = await client.ExecuteAsync<object>(request);
                 if (response.IsSuccessful)

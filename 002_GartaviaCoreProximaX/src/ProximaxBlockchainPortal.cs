@@ -455,12 +455,13 @@ namespace Gartavia.Core.ProximaX
                 _logger.LogSuccess($"Blockchain send transaction request created!");
 
                 // Payload is left null because the transaction has already been sent and the
-                // caller has nothing left to cosign.
+                // caller has nothing left to cosign. Status stays Unconfirmed: the node has only
+                // accepted the announce, and the hash tells when the transfer is confirmed.
                 var xTransaction = new Transaction()
                 {
                     Hash = signedTransaction.Hash,
-                    Type = signedTransaction.ToString(),
-                    Status = EState.Confirmed,
+                    Type = signedTransaction.TransactionType.ToString(),
+                    Status = EState.Unconfirmed,
                     Payload = null
                 };
 

@@ -59,10 +59,10 @@ namespace Gartavia.API
 
             app.UseRouting();
             app.UseIpRateLimiting();
-            app.UseCors(x => x.SetIsOriginAllowed(origin => true)
+            app.UseCors(x => x.AllowAnyOrigin()
                 .AllowAnyMethod()
                 .AllowAnyHeader()
-                .AllowCredentials());
+                .DisallowCredentials());
             app.UseEndpoints(endpoints =>
             {
                 endpoints.MapControllers();

@@ -19,10 +19,5 @@ namespace ProximaX.Sirius.Chain.Sdk.Model.Transactions
         /// </summary>
         public string Hash { get; }
         public EntityType TransactionType { get; }
-
-        public override string ToString()
-        {
-            return TransactionType.ToString();
-        }
     }
 }

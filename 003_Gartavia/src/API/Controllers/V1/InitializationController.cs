@@ -132,6 +132,7 @@ namespace Gartavia.API.Controllers.V1
             else
             {
                 _logger.LogError("Not initialized yet!");
+                this.Response.StatusCode = 400;
                 return new ContentResult
                 {
                     ContentType = "text/html",

@@ -13,6 +13,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
@@ -125,7 +126,7 @@ namespace Gartavia.API.Controllers.V1
             }
 
             // take out the bearer substring
-            string key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            string key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             // check if the sent key is correct
             if (!initializationService.CheckIfCorrectBearer(key))
@@ -210,7 +211,7 @@ namespace Gartavia.API.Controllers.V1
             }
 
             // take out the bearer substring
-            string key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            string key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             // check if the sent key is correct
             if (!initializationService.CheckIfCorrectBearer(key))
@@ -308,7 +309,7 @@ namespace Gartavia.API.Controllers.V1
             }
 
             // take out the bearer substring
-            string key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            string key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             // check if the sent key is correct
             if (!initializationService.CheckIfCorrectBearer(key))
@@ -321,14 +322,14 @@ namespace Gartavia.API.Controllers.V1
 
             string walletAddress = await gartaviaService.GetGartaviaUserWallet(auth);
 
-            // This branch also rejects a whitespace-only address and sets no status code, so the
-            // failure response goes out with Success false under whatever status the pipeline
-            // gives by default.
+            // This branch also rejects a whitespace-only address, and answers 403 like
+            // GetTokenFromUser.
             if (string.IsNullOrWhiteSpace(walletAddress))
             {
                 _logger.LogError("Error, gamer auth is expired or does not exist. Request rejected.");
 
                 response.Message = "Error, gamer auth is expired or does not exist. Request rejected.";
+                Response.StatusCode = 403;
                 return response;
             }
 

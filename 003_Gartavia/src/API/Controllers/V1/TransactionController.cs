@@ -10,6 +10,7 @@
  */
 using Microsoft.AspNetCore.Mvc;
 using System;
+using System.Linq;
 using System.Text.Json;
 using Microsoft.Extensions.Configuration;
 using System.Threading.Tasks;
@@ -125,9 +126,9 @@ namespace Gartavia.API.Controllers.V1
                 return response;
             }
 
-            // Takes the second space-separated part of the header, so "Bearer K" yields "K"; the
-            // header must hold a scheme and the key separated by a single space.
-            var key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            // Takes the second space-separated part of the header, so "Bearer K" yields "K"; a
+            // header without a space yields null, which the check below refuses with 401.
+            var key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             // The same key value is copied into the transaction request below, so the transaction
             // service receives exactly what passed this check.
@@ -177,10 +178,10 @@ namespace Gartavia.API.Controllers.V1
 
                 _logger.LogInfo($">Sending payload to user...");
 
-                // Notifies the player with the original token id and amount; a false result
-                // returns 400 with the incomplete-parameters message after the transaction was
-                // already initiated above.
-                var transactionRequest = await gartaviaService.SendGartaviaAirdrop(accountDto.UserId, airdropRequestViewModel.TokenId, airdropRequestViewModel.Amount);
+                // Notifies the player with the original token id and amount; a false result, also
+                // for an identity that was not found, returns 400 with the incomplete-parameters
+                // message after the transaction was already initiated above.
+                var transactionRequest = await gartaviaService.SendGartaviaAirdrop(accountDto?.UserId, airdropRequestViewModel.TokenId, airdropRequestViewModel.Amount);
 
                 if (!transactionRequest)
                 {
@@ -262,7 +263,7 @@ namespace Gartavia.API.Controllers.V1
 
             // Same parsing as the other endpoints: "Bearer K" yields "K", which is then checked
             // and passed on as the request Key.
-            var accessToken = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            var accessToken = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             if (!initializationService.CheckIfCorrectBearer(accessToken))
             {
@@ -412,7 +413,7 @@ namespace Gartavia.API.Controllers.V1
                 return response;
             }
 
-            var key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            var key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             if (!initializationService.CheckIfCorrectBearer(key))
             {
@@ -460,7 +461,7 @@ namespace Gartavia.API.Controllers.V1
                 // The last argument carries the developer-side amount, the same slot that carries
                 // the requested amount in the distribute call, and the gamer amount comes just
                 // before it.
-                var transactionRequest = await gartaviaService.SendGartaviaABT(accountDto.UserId, transactionRequestViewModel.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, (double)transactionRequestViewModel.GamerTokenAmount, (double)transactionRequestViewModel.DeveloperTokenAmount);
+                var transactionRequest = await gartaviaService.SendGartaviaABT(accountDto?.UserId, transactionRequestViewModel.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, (double)transactionRequestViewModel.GamerTokenAmount, (double)transactionRequestViewModel.DeveloperTokenAmount);
 
                 _logger.LogSuccess($"> Exchange Requested");
 
@@ -547,7 +548,7 @@ namespace Gartavia.API.Controllers.V1
                 return response;
             }
 
-            var key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            var key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             if (!initializationService.CheckIfCorrectBearer(key))
             {
@@ -590,10 +591,10 @@ namespace Gartavia.API.Controllers.V1
 
                 _logger.LogInfo($">Sending payload to user...");
 
-                // Unlike the DTO above, the notification reads DeveloperToken and
-                // DeveloperTokenAmount straight from the request body, so whatever the caller sent
-                // in those fields reaches the player.
-                var transactionRequest = await gartaviaService.SendGartaviaABT(account.UserId, transactionRequestViewModel.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, (double)transactionRequestViewModel.GamerTokenAmount, (double)transactionRequestViewModel.DeveloperTokenAmount);
+                // Like the DTO above, the notification takes DeveloperToken and
+                // DeveloperTokenAmount from the built request, so the player is told what the
+                // transaction holds, whatever the caller sent in those fields.
+                var transactionRequest = await gartaviaService.SendGartaviaABT(account?.UserId, transactionRequestDto.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, (double)transactionRequestViewModel.GamerTokenAmount, transactionRequestDto.DeveloperTokenAmount);
 
                 _logger.LogSuccess($"> Send Token Requested");
 
@@ -677,7 +678,7 @@ namespace Gartavia.API.Controllers.V1
                 return response;
             }
 
-            var key = Request.Headers["Authorization"].ToString().Split(" ")[1];
+            var key = Request.Headers["Authorization"].ToString().Split(" ").ElementAtOrDefault(1);
 
             if (!initializationService.CheckIfCorrectBearer(key))
             {
