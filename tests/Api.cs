@@ -59,11 +59,19 @@ namespace Gartavia.Tests
             return Token;
         }
 
-        public static async Task<HttpResponseMessage> Send(HttpMethod method, string path, string bearer, params (string Key, string Value)[] form)
+        public static Task<HttpResponseMessage> Send(HttpMethod method, string path, string bearer, params (string Key, string Value)[] form)
+        {
+            return SendWithAuthorization(method, path, bearer == null ? null : "Bearer " + bearer, form);
+        }
+
+        /// <summary>
+        /// Sends with the Authorization header exactly as given, or none for null.
+        /// </summary>
+        public static async Task<HttpResponseMessage> SendWithAuthorization(HttpMethod method, string path, string authorization, params (string Key, string Value)[] form)
         {
             var request = new HttpRequestMessage(method, path);
-            if (bearer != null)
-                request.Headers.TryAddWithoutValidation("Authorization", "Bearer " + bearer);
+            if (authorization != null)
+                request.Headers.TryAddWithoutValidation("Authorization", authorization);
             if (form.Length > 0)
                 request.Content = new FormUrlEncodedContent(form.Select(f => new KeyValuePair<string, string>(f.Key, f.Value)));
             return await Client.SendAsync(request);

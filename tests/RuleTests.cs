@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -35,15 +34,14 @@ namespace Gartavia.Tests
             Assert.Equal(HttpStatusCode.Forbidden, (await Api.Send(HttpMethod.Patch, "api/v1/nodes/testnet", token.ToUpperInvariant())).StatusCode);
 
             // The key alone, with no scheme before it, is refused like a wrong key.
-            var transfer = new FormUrlEncodedContent(new Dictionary<string, string> { ["TokenId"] = "gartavia.gold", ["Amount"] = "1", ["Auth"] = "alice-api-key" });
-            var exchange = new FormUrlEncodedContent(new Dictionary<string, string> { ["DeveloperToken"] = "gartavia.gold", ["DeveloperTokenAmount"] = "1", ["GamerToken"] = "gartavia.gem", ["GamerTokenAmount"] = "1", ["Auth"] = "alice-api-key" });
-            foreach (var (path, form) in new (string, HttpContent)[] {
-                ("api/v1/tokens/gartavia.gold", null), ("api/v1/users/alice-api-key/tokens/gartavia.gem", null), ("api/v1/users/alice-api-key/tokens", null), ($"api/v1/transactions/{token}", null),
+            var transfer = new[] { ("TokenId", "gartavia.gold"), ("Amount", "1"), ("Auth", "alice-api-key") };
+            var exchange = new[] { ("DeveloperToken", "gartavia.gold"), ("DeveloperTokenAmount", "1"), ("GamerToken", "gartavia.gem"), ("GamerTokenAmount", "1"), ("Auth", "alice-api-key") };
+            var none = new (string, string)[0];
+            foreach (var (path, form) in new[] {
+                ("api/v1/tokens/gartavia.gold", none), ("api/v1/users/alice-api-key/tokens/gartavia.gem", none), ("api/v1/users/alice-api-key/tokens", none), ($"api/v1/transactions/{token}", none),
                 ("api/v1/transactions/airdrop", transfer), ("api/v1/transactions/distribute", transfer), ("api/v1/transactions/exchange", exchange), ("api/v1/transactions/receive", exchange) })
             {
-                var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, path) { Content = form };
-                request.Headers.TryAddWithoutValidation("Authorization", token);
-                Assert.Equal(HttpStatusCode.Unauthorized, (await Api.Client.SendAsync(request)).StatusCode);
+                Assert.Equal(HttpStatusCode.Unauthorized, (await Api.SendWithAuthorization(form.Length == 0 ? HttpMethod.Get : HttpMethod.Post, path, token, form)).StatusCode);
             }
         }
 

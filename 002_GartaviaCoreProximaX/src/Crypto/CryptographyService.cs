@@ -15,11 +15,11 @@ namespace Gartavia.Core.Crypto
     {
         public static class Encryption
         {
+            private const int NonceSize = 12;
+            private const int TagSize = 16;
             /// <summary>
             /// Made once per process; only its holder can read what EncryptAsymmetric keeps.
             /// </summary>
-            private const int NonceSize = 12;
-            private const int TagSize = 16;
             private static readonly RSA _rsa = RSA.Create(2048);
             private static readonly ConcurrentDictionary<string, byte[]> _asymmetric = new ConcurrentDictionary<string, byte[]>();
             private static string _encrypted;
