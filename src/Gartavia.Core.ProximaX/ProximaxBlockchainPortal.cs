@@ -40,9 +40,6 @@ namespace Gartavia.Core.ProximaX
     /// </summary>
     public class ProximaxBlockchainPortal : IProximaxBlockchainPortal
     {
-        private static SiriusClient mSiriusClient;
-        private static SiriusClient t1SiriusClient;
-        private static SiriusClient t2SiriusClient;
         /// <summary>
         /// Static, so it is shared by all instances; each constructor call reassigns it from
         /// LoggerFactory.
@@ -72,33 +69,31 @@ namespace Gartavia.Core.ProximaX
         /// </summary>
         private SiriusClient GetActiveClient(ENode node)
         {
-            var xRun_URL = _config["ProximaxTestnet1NodeURL"];
-            var xTest_URL = _config["ProximaxTestnet2NodeURL"];
-            var xMain_URL = _config["ProximaxMainnetNodeURL"];
+            var testnet1NodeUrl = _config["ProximaxTestnet1NodeURL"];
+            var testnet2NodeUrl = _config["ProximaxTestnet2NodeURL"];
+            var mainnetNodeUrl = _config["ProximaxMainnetNodeURL"];
 
-            // This local shadows the static field of the same name, so the static field is not
-            // read or changed here.
-            var mSiriusClient = new SiriusClient(xTest_URL); //Default to Testnet2
+            var siriusClient = new SiriusClient(testnet2NodeUrl); //Default to Testnet2
             switch (node)
             {
                 case ENode.Staging1:
-                    mSiriusClient = (mSiriusClient.Host == xRun_URL) ? mSiriusClient : new SiriusClient(xRun_URL);
+                    siriusClient = (siriusClient.Host == testnet1NodeUrl) ? siriusClient : new SiriusClient(testnet1NodeUrl);
                     break;
                 case ENode.Staging2:
-                    mSiriusClient = (mSiriusClient.Host == xRun_URL) ? mSiriusClient : new SiriusClient(xTest_URL);
+                    siriusClient = (siriusClient.Host == testnet1NodeUrl) ? siriusClient : new SiriusClient(testnet2NodeUrl);
                     break;
                 case ENode.Testnet:
-                    mSiriusClient = (mSiriusClient.Host == xRun_URL) ? mSiriusClient : new SiriusClient(xTest_URL);
+                    siriusClient = (siriusClient.Host == testnet1NodeUrl) ? siriusClient : new SiriusClient(testnet2NodeUrl);
                     break;
                 case ENode.Mainnet:
-                    mSiriusClient = (mSiriusClient.Host == xMain_URL) ? mSiriusClient : new SiriusClient(xMain_URL);
+                    siriusClient = (siriusClient.Host == mainnetNodeUrl) ? siriusClient : new SiriusClient(mainnetNodeUrl);
                     break;
                 default:
-                    mSiriusClient = new SiriusClient(xTest_URL);
+                    siriusClient = new SiriusClient(testnet2NodeUrl);
                     break;
             }
 
-            return mSiriusClient;
+            return siriusClient;
         }
 
         /// <summary>
@@ -109,25 +104,23 @@ namespace Gartavia.Core.ProximaX
         /// </summary>
         public async Task<Transaction> CreateOffChainAggregateComplete(TransactionRequest transactionRequest)
         {
-            Transaction transactionStatus = new Transaction();
+            Transaction transaction = new Transaction();
             _logger.LogInfo($"*** Creating a transaction request between Developer and {transactionRequest.GamerWalletAddress}");
             try
             {   
                 // Both message strings come from the same request field, so the two inner
                 // transfers carry identical text.
-                string mEnvPrivateKey = transactionRequest.DeveloperPrivateKey;
-                string mEnvDeveloperHexWallet = transactionRequest.Message;
-                string mEnvWalletAddressToClaim = transactionRequest.Message;
+                string developerPrivateKey = transactionRequest.DeveloperPrivateKey;
+                string developerMessage = transactionRequest.Message;
+                string gamerMessage = transactionRequest.Message;
 
                 var networkType = await GetActiveClient(transactionRequest.Node).NetworkHttp.GetNetworkType();
-                // Despite its name, this account is built from DeveloperPrivateKey and is the one
-                // that signs the aggregate.
-                var gamerAccount = Account.CreateFromPrivateKey(mEnvPrivateKey, networkType);
+                var developerAccount = Account.CreateFromPrivateKey(developerPrivateKey, networkType);
                 // GamerWalletAddress is the gamer's public key, turned into an address for the
                 // current network type, and the node must already know that account, because its
                 // PublicAccount is needed to name it as signer of the second inner transfer.
                 var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromPublicKey(transactionRequest.GamerWalletAddress, networkType));
-                var developerPublicAccount = gamerAccountInfo.PublicAccount;
+                var gamerPublicAccount = gamerAccountInfo.PublicAccount;
 
                 var mMosaics = new List<Mosaic>();
                 var mGamerMosaics = new List<Mosaic>(); 
@@ -161,8 +154,8 @@ namespace Gartavia.Core.ProximaX
                 .SetNetworkType(networkType)
                 .SetDeadline(Deadline.Create(1, ChronoUnit.HOURS))
                 .SetMosaics(mMosaics)
-                .SetRecipient(Recipient.From(developerPublicAccount.Address))
-                .SetMessage(PlainMessage.Create(mEnvDeveloperHexWallet))
+                .SetRecipient(Recipient.From(gamerPublicAccount.Address))
+                .SetMessage(PlainMessage.Create(developerMessage))
                 .SetFeeCalculationStrategy(FeeCalculationStrategyType.LOW_FEE)
                 .Build();
 
@@ -172,13 +165,13 @@ namespace Gartavia.Core.ProximaX
                 .SetNetworkType(networkType)
                 .SetDeadline(Deadline.Create(1, ChronoUnit.HOURS))
                 .SetMosaics(mGamerMosaics)
-                .SetRecipient(Recipient.From(gamerAccount.Address))
-                .SetMessage(PlainMessage.Create(mEnvWalletAddressToClaim))
+                .SetRecipient(Recipient.From(developerAccount.Address))
+                .SetMessage(PlainMessage.Create(gamerMessage))
                 .SetFeeCalculationStrategy(FeeCalculationStrategyType.LOW_FEE)
                 .Build();
 
-                mInnerTransactions.Add(mTransaction1.ToAggregate(gamerAccount.PublicAccount));
-                mInnerTransactions.Add(mTransaction2.ToAggregate(developerPublicAccount));
+                mInnerTransactions.Add(mTransaction1.ToAggregate(developerAccount.PublicAccount));
+                mInnerTransactions.Add(mTransaction2.ToAggregate(gamerPublicAccount));
 
                 // The outer deadline is also one hour, so the counterpart has that long from
                 // creation to cosign and announce before the node rejects the bundle.
@@ -188,34 +181,31 @@ namespace Gartavia.Core.ProximaX
                 // against testnet fails on mainnet and the other way round.
                 var generationHash = await GetActiveClient(transactionRequest.Node).BlockHttp.GetGenerationHash();
 
-                SignedTransaction signedTransaction = gamerAccount.Sign(aggregateTransaction, generationHash);
-                var payload = signedTransaction.Payload;
+                SignedTransaction signedTransaction = developerAccount.Sign(aggregateTransaction, generationHash);
 
                 // Payload is the signed bytes for the counterpart to cosign. Status is Unconfirmed
                 // because nothing is announced here.
-                var xTransaction = new Transaction()
+                transaction = new Transaction()
                 {
                     Hash = signedTransaction.Hash,
                     Type = signedTransaction.TransactionType.ToString(),
                     Status = EState.Unconfirmed,
-                    Payload = payload
+                    Payload = signedTransaction.Payload
                 };
 
 
                 _logger.LogSuccess($" Request pre-signed successfully...");
                 _logger.LogSuccess($" Blockchain exchange aggregate transaction request created!");
-
-                transactionStatus = xTransaction;
             }
             catch (Exception ex)
             {
                 _logger.LogError(ex.ToString());
                 // Any failure, from parsing to a node error, gives null rather than a partial
                 // Transaction.
-                transactionStatus = null;
+                transaction = null;
             }
 
-            return transactionStatus;
+            return transaction;
         }
 
         /// <summary>
@@ -225,26 +215,25 @@ namespace Gartavia.Core.ProximaX
         /// </summary>
         public async Task<Transaction> CreateOffChainAggregateClaimComplete(TransactionRequest transactionRequest)
         {
-            Transaction transactionStatus = new Transaction();
+            Transaction transaction = new Transaction();
             _logger.LogInfo($"*** Creating a transaction request between Developer and {transactionRequest.GamerWalletAddress}");
             try
             {
-                string mEnvPrivateKey = transactionRequest.DeveloperPrivateKey;
-                string mEnvDeveloperHexWallet = transactionRequest.Message;
-                string mEnvWalletAddressToClaim = transactionRequest.Message;
+                string developerPrivateKey = transactionRequest.DeveloperPrivateKey;
+                string developerMessage = transactionRequest.Message;
+                string gamerMessage = transactionRequest.Message;
 
                 var networkType = await GetActiveClient(transactionRequest.Node).NetworkHttp.GetNetworkType();
 
                 _logger.LogData(networkType.ToString());
-                var gamerAccount = Account.CreateFromPrivateKey(mEnvPrivateKey, networkType);
+                var developerAccount = Account.CreateFromPrivateKey(developerPrivateKey, networkType);
                 // GamerWalletAddress is read here as a public key and turned into an address for
                 // the current network type.
                 var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromPublicKey(transactionRequest.GamerWalletAddress, networkType));
-                var developerPublicAccount = gamerAccountInfo.PublicAccount;
+                var gamerPublicAccount = gamerAccountInfo.PublicAccount;
 
                 var mMosaics = new List<Mosaic>();
                 var mGamerMosaics = new List<Mosaic>();
-                var mInnerTransactions = new List<SiriusTransaction>();
 
                 try
                 {
@@ -262,43 +251,43 @@ namespace Gartavia.Core.ProximaX
 
                 // SetSigner is given the key holder's public account so that MaxFee on the built
                 // transfer can be read before it is wrapped.
-                var mTransaction1 = new TransferTransactionBuilder()
+                var developerTransactionBuilder = new TransferTransactionBuilder()
                     .SetNetworkType(networkType)
                     .SetDeadline(Deadline.Create(1, ChronoUnit.HOURS))
                     .SetMosaics(mMosaics)
-                    .SetSigner(gamerAccount.PublicAccount)
-                    .SetRecipient(Recipient.From(developerPublicAccount.Address))
+                    .SetSigner(developerAccount.PublicAccount)
+                    .SetRecipient(Recipient.From(gamerPublicAccount.Address))
                     .SetFeeCalculationStrategy(FeeCalculationStrategyType.LOW_FEE)
-                    .SetMessage(PlainMessage.Create(mEnvDeveloperHexWallet));
+                    .SetMessage(PlainMessage.Create(developerMessage));
 
-                var dTransaction = mTransaction1.Build();
+                var dTransaction = developerTransactionBuilder.Build();
 
                 // The counterpart's return transfer starts with no mosaics. It is built once here
                 // for sizing and again after the fee mosaic is attached.
-                var fakeTransaction = new TransferTransactionBuilder()
+                var gamerTransactionBuilder = new TransferTransactionBuilder()
                 .SetNetworkType(networkType)
                 .SetDeadline(Deadline.Create(1, ChronoUnit.HOURS))
-                .SetSigner(developerPublicAccount)
-                .SetRecipient(Recipient.From(gamerAccount.Address))
-                .SetMessage(PlainMessage.Create(mEnvWalletAddressToClaim));
+                .SetSigner(gamerPublicAccount)
+                .SetRecipient(Recipient.From(developerAccount.Address))
+                .SetMessage(PlainMessage.Create(gamerMessage));
 
-                var aggregateTransaction = new AggregateTransactionBuilder(EntityType.AGGREGATECOMPLETE, 1)
+                var dummyAggregateTransactionBuilder = new AggregateTransactionBuilder(EntityType.AGGREGATECOMPLETE, 1)
                 .SetNetworkType(networkType)
                 .SetDeadline(Deadline.Create(1, ChronoUnit.HOURS))
                 .SetFeeCalculationStrategy(FeeCalculationStrategyType.LOW_FEE);
 
                 _logger.LogData($"dTransaction Maxfee = {dTransaction.MaxFee.ToString()}");
 
-                var gTransaction = fakeTransaction.Build();
+                var gTransaction = gamerTransactionBuilder.Build();
 
                 // Adds the developer transfer's MaxFee as a relative currency amount, so the
                 // sizing aggregate holds a transfer with a mosaic, like the final one.
                 gTransaction.Mosaics.Add(NetworkCurrencyMosaic.CreateRelative(dTransaction.MaxFee.Value));
-                aggregateTransaction.InnerTransactions.Add(dTransaction.ToAggregate(gamerAccount.PublicAccount));
-                aggregateTransaction.InnerTransactions.Add(gTransaction.ToAggregate(developerPublicAccount));
+                dummyAggregateTransactionBuilder.InnerTransactions.Add(dTransaction.ToAggregate(developerAccount.PublicAccount));
+                dummyAggregateTransactionBuilder.InnerTransactions.Add(gTransaction.ToAggregate(gamerPublicAccount));
 
                 // Never signed or announced; only its MaxFee is read.
-                var dummyTransaction = aggregateTransaction.Build();
+                var dummyTransaction = dummyAggregateTransactionBuilder.Build();
                 var totalFee = dummyTransaction.MaxFee.Value;
                 // CALCULATE THE TOTAL FEE
                 _logger.LogData($"dummy Maxfee = {totalFee}");
@@ -309,15 +298,15 @@ namespace Gartavia.Core.ProximaX
                 // mGamerMosaics is still empty here, so the return transfer carries only this
                 // currency mosaic and no GamerToken.
                 mGamerMosaics.Add(fee);
-                fakeTransaction.SetMosaics(mGamerMosaics);
-                var mTransaction2 = fakeTransaction.Build();
+                gamerTransactionBuilder.SetMosaics(mGamerMosaics);
+                var mTransaction2 = gamerTransactionBuilder.Build();
 
                 _logger.LogData($"gTransaction Maxfee = {fee?.ToString()}");
 
                 // In the signed aggregate the counterpart's transfer comes first and the developer
                 // transfer second, the opposite of the sizing aggregate.
-                aggregateTransactionBuilder.InnerTransactions.Add(mTransaction2.ToAggregate(developerPublicAccount));
-                aggregateTransactionBuilder.InnerTransactions.Add(dTransaction.ToAggregate(gamerAccount.PublicAccount));
+                aggregateTransactionBuilder.InnerTransactions.Add(mTransaction2.ToAggregate(gamerPublicAccount));
+                aggregateTransactionBuilder.InnerTransactions.Add(dTransaction.ToAggregate(developerAccount.PublicAccount));
 
                 var newAggregateTransaction = aggregateTransactionBuilder.Build();
                 // The version is overwritten after Build and before signing, so the signed bytes
@@ -325,8 +314,7 @@ namespace Gartavia.Core.ProximaX
                 newAggregateTransaction.Version = 0x02;
                 var generationHash = await GetActiveClient(transactionRequest.Node).BlockHttp.GetGenerationHash();
 
-                SignedTransaction signedTransaction = gamerAccount.Sign(newAggregateTransaction, generationHash);
-                var payload = signedTransaction.Payload;
+                SignedTransaction signedTransaction = developerAccount.Sign(newAggregateTransaction, generationHash);
 
                 _logger.LogSuccess($"Request pre-signed successfully...");
                 _logger.LogSuccess($"Blockchain distribute aggregate transaction request created! Fee: {fee.Amount}");
@@ -334,25 +322,24 @@ namespace Gartavia.Core.ProximaX
                 // Fee equals the attached currency amount in whole units: totalFee × 10 ÷
                 // 10^Divisibility. With a divisibility of 6 and a totalFee of 500, that is 500 ÷
                 // 10^5 = 0.005.
-                var xTransaction = new Transaction()
+                transaction = new Transaction()
                 {
                     Hash = signedTransaction.Hash,
                     Type = signedTransaction.TransactionType.ToString(),
                     Status = EState.Unconfirmed,
-                    Payload = payload,
+                    Payload = signedTransaction.Payload,
                     Fee = totalFee / Math.Pow(10, (NetworkCurrencyMosaic.Divisibility - 1)) //this is just a result of division with artificial Ft value
                 };
-                _logger.LogData(xTransaction.ToString());
-                transactionStatus = xTransaction;
+                _logger.LogData(transaction.ToString());
             }
             catch (Exception ex)
             {
                 // As in the exchange method, every failure becomes a null result.
                 _logger.LogError(ex.ToString());
-                transactionStatus = null;
+                transaction = null;
             }
 
-            return transactionStatus;
+            return transaction;
         }
 
         /// <summary>
@@ -369,21 +356,19 @@ namespace Gartavia.Core.ProximaX
                 var networkType = await siriusClient.NetworkHttp.GetNetworkType();
                 // The SDK status object is copied field by field into the application's own
                 // TransactionStatus, so callers do not depend on SDK types.
-                var _transactionStatus = await siriusClient.TransactionHttp.GetTransactionStatus(hash);
+                var siriusTransactionStatus = await siriusClient.TransactionHttp.GetTransactionStatus(hash);
 
-                if (_transactionStatus != null)
+                if (siriusTransactionStatus != null)
                 {
-                    var newTransactionStatus = new TransactionStatus()
+                    transactionStatus = new TransactionStatus()
                     {
-                        Group = _transactionStatus.Group,
-                        Status = _transactionStatus.Status,
-                        Hash = _transactionStatus.Hash,
-                        Deadline = _transactionStatus.Deadline,
-                        Height = _transactionStatus.Height
+                        Group = siriusTransactionStatus.Group,
+                        Status = siriusTransactionStatus.Status,
+                        Hash = siriusTransactionStatus.Hash,
+                        Deadline = siriusTransactionStatus.Deadline,
+                        Height = siriusTransactionStatus.Height
                         
                     };
-
-                    transactionStatus = newTransactionStatus;
                 }
                 else
                     transactionStatus = null;
@@ -406,24 +391,22 @@ namespace Gartavia.Core.ProximaX
         /// </summary>
         public async Task<Transaction> CreateSendAssetTransaction(TransactionRequest transactionRequest)
         {
-            Transaction transactionStatus = new Transaction();
+            Transaction transaction = new Transaction();
             _logger.LogInfo($"*** Creating a send transaction between Developer and {transactionRequest.GamerWalletAddress}");
             try
             {
-                string mEnvPrivateKey = transactionRequest.DeveloperPrivateKey;
+                string developerPrivateKey = transactionRequest.DeveloperPrivateKey;
                 // Every transfer from this method carries this fixed message text.
-                string mEnvWalletAddress = "Airdrop!";
+                string airdropMessage = "Airdrop!";
 
                 var networkType = await GetActiveClient(transactionRequest.Node).NetworkHttp.GetNetworkType();
-                var developerAccount = Account.CreateFromPrivateKey(mEnvPrivateKey, networkType);
+                var developerAccount = Account.CreateFromPrivateKey(developerPrivateKey, networkType);
                 // As in the exchange method, GamerWalletAddress is a public key whose account
                 // must already be known to the node.
                 var gamerAccountInfo = await GetActiveClient(transactionRequest.Node).AccountHttp.GetAccountInfo(Address.CreateFromPublicKey(transactionRequest.GamerWalletAddress, networkType));
                 var gamerPublicAccount = gamerAccountInfo.PublicAccount;
 
                 var mMosaics = new List<Mosaic>();
-                var mGamerMosaics = new List<Mosaic>();
-                var mInnerTransactions = new List<SiriusTransaction>();
 
                 try
                 {
@@ -439,7 +422,7 @@ namespace Gartavia.Core.ProximaX
                 .SetDeadline(Deadline.Create(1, ChronoUnit.HOURS))
                 .SetMosaics(mMosaics)
                 .SetRecipient(Recipient.From(gamerPublicAccount.Address))
-                .SetMessage(PlainMessage.Create(mEnvWalletAddress))
+                .SetMessage(PlainMessage.Create(airdropMessage))
                 .SetFeeCalculationStrategy(FeeCalculationStrategyType.LOW_FEE)
                 .Build();
 
@@ -449,7 +432,7 @@ namespace Gartavia.Core.ProximaX
                 SignedTransaction signedTransaction = developerAccount.Sign(transaction1, generationHash);
                 // Announce submits the signed transfer to the node; the response object is not
                 // examined.
-                var transactionAnnounceResponse = await GetActiveClient(transactionRequest.Node).TransactionHttp.Announce(signedTransaction);
+                await GetActiveClient(transactionRequest.Node).TransactionHttp.Announce(signedTransaction);
 
                 _logger.LogSuccess($"Request pre-signed successfully...");
                 _logger.LogSuccess($"Blockchain send transaction request created!");
@@ -457,15 +440,13 @@ namespace Gartavia.Core.ProximaX
                 // Payload is left null because the transaction has already been sent and the
                 // caller has nothing left to cosign. Status stays Unconfirmed: the node has only
                 // accepted the announce, and the hash tells when the transfer is confirmed.
-                var xTransaction = new Transaction()
+                transaction = new Transaction()
                 {
                     Hash = signedTransaction.Hash,
                     Type = signedTransaction.TransactionType.ToString(),
                     Status = EState.Unconfirmed,
                     Payload = null
                 };
-
-                transactionStatus = xTransaction;
             }
             catch (Exception ex)
             {
@@ -473,10 +454,10 @@ namespace Gartavia.Core.ProximaX
                 // cannot occur here, because nothing after Announce can throw beyond object
                 // creation.
                 _logger.LogError(ex.ToString());
-                transactionStatus = null;
+                transaction = null;
             }
 
-            return transactionStatus;
+            return transaction;
         }
 
     }
