@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using System.Threading.Tasks;
@@ -6,7 +7,6 @@ using Gartavia.Services.Interface;
 using Gartavia.Utilities.Interface;
 using Gartavia.Utilities.Logs;
 using Gartavia.Utilities.Models;
-using Gartavia.WebApi.Controllers.Gartavia.Models;
 
 namespace Gartavia.API.Controllers.V1
 {
@@ -29,18 +29,11 @@ namespace Gartavia.API.Controllers.V1
         {
             _logger.LogInfo("Retrieving user");
 
-            Response response = new Response
-            {
-                ViewModel = null,
-                Message = "Error, something went wrong!",
-                Success = false
-            };
-
             AccountDto user = await gartaviaService.GetIdentityFromAuth(auth);
             
             if (user == null)
             {
-                this.Response.StatusCode = 204;
+                this.Response.StatusCode = StatusCodes.Status204NoContent;
             }
 
             return user;

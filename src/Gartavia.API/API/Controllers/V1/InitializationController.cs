@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using System;
@@ -45,7 +46,7 @@ namespace Gartavia.API.Controllers.V1
             else
             {
                 _logger.LogError("Already initialized!");
-                this.Response.StatusCode = 403;
+                this.Response.StatusCode = StatusCodes.Status403Forbidden;
                 return new ContentResult
                 {
                     ContentType = "text/html",
@@ -65,7 +66,7 @@ namespace Gartavia.API.Controllers.V1
                     && (!string.Equals(node, "testnet"))
                     && (!string.Equals(node, "mainnet")))
                 {
-                    this.Response.StatusCode = 400;
+                    this.Response.StatusCode = StatusCodes.Status400BadRequest;
                     _logger.LogError("This node is not supported. Please use \"testnet\" or \"mainnet\"");
                     return new ContentResult
                     {
@@ -77,7 +78,7 @@ namespace Gartavia.API.Controllers.V1
                 string[] authParts = string.IsNullOrWhiteSpace(Request.Headers["Authorization"]) ? new string[0] : Request.Headers["Authorization"].ToString().Split(" ");
                 if (authParts.Length < 2)
                 {
-                    this.Response.StatusCode = 401;
+                    this.Response.StatusCode = StatusCodes.Status401Unauthorized;
                     _logger.LogError("Error, not authorized. Request rejected.");
                     return new ContentResult
                     {
@@ -89,7 +90,7 @@ namespace Gartavia.API.Controllers.V1
                 string key = authParts[1];
                 if (!initializationService.CheckIfCorrectBearer(key))
                 {
-                    this.Response.StatusCode = 403;
+                    this.Response.StatusCode = StatusCodes.Status403Forbidden;
                     _logger.LogError("Error, not authorized. Request rejected.");
                     return new ContentResult
                     {
@@ -121,7 +122,7 @@ namespace Gartavia.API.Controllers.V1
 
                 initializationService.SwitchNode(eNode);
 
-                this.Response.StatusCode = 200;
+                this.Response.StatusCode = StatusCodes.Status200OK;
                 _logger.LogSuccess($"You are now using {eNode.ToString()} node");
                 return new ContentResult
                 {
@@ -132,7 +133,7 @@ namespace Gartavia.API.Controllers.V1
             else
             {
                 _logger.LogError("Not initialized yet!");
-                this.Response.StatusCode = 400;
+                this.Response.StatusCode = StatusCodes.Status400BadRequest;
                 return new ContentResult
                 {
                     ContentType = "text/html",
@@ -148,7 +149,7 @@ namespace Gartavia.API.Controllers.V1
             var isInitialized = initializationService.CheckIfInitialized();
             if(isInitialized)
             {
-                this.Response.StatusCode = 403;
+                this.Response.StatusCode = StatusCodes.Status403Forbidden;
                 return new ContentResult
                 {
                     ContentType = "text/html",
@@ -162,7 +163,7 @@ namespace Gartavia.API.Controllers.V1
 
             if (privateKey == null || privateKey.Length != 64)
             {
-                this.Response.StatusCode = 400;
+                this.Response.StatusCode = StatusCodes.Status400BadRequest;
                 Console.ForegroundColor = ConsoleColor.Red;
                 Console.WriteLine("> Does not look like a private key. Please run initializer again.");
                 Console.ResetColor();
@@ -206,7 +207,7 @@ namespace Gartavia.API.Controllers.V1
             }
             else
             {
-                this.Response.StatusCode = 400;
+                this.Response.StatusCode = StatusCodes.Status400BadRequest;
                 return new ContentResult
                 {
                     ContentType = "text/html",

@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Gartavia.Models.DTO;
@@ -89,7 +90,7 @@ namespace Gartavia.API.Controllers.V1
             // logged; a whitespace-only id passes this check and reaches the lookup.
             if (string.IsNullOrEmpty(tokenId))
             {
-                Response.StatusCode = 400;
+                Response.StatusCode = StatusCodes.Status400BadRequest;
                 _logger.LogError("Empty request");
                 return null;
             }
@@ -110,7 +111,7 @@ namespace Gartavia.API.Controllers.V1
             if (!initializationService.CheckIfInitialized())
             {
                 _logger.LogError("Not initialized yet!");
-                Response.StatusCode = 400;
+                Response.StatusCode = StatusCodes.Status400BadRequest;
                 return null;
             }
 
@@ -119,7 +120,7 @@ namespace Gartavia.API.Controllers.V1
             {
                 // A missing, empty or whitespace header gets 401 with the rejection message in the
                 // body.
-                Response.StatusCode = 401;
+                Response.StatusCode = StatusCodes.Status401Unauthorized;
                 response.Message = "Error, not authorized. Request rejected.";
                 _logger.LogError("Error, not authorized. Request rejected.");
                 return response;
@@ -133,7 +134,7 @@ namespace Gartavia.API.Controllers.V1
             {
                 // The key checked is the piece after the first space of the header, up to any next
                 // space, so "Bearer abc123" yields "abc123".
-                Response.StatusCode = 401;
+                Response.StatusCode = StatusCodes.Status401Unauthorized;
                 response.Message = "Error, not authorized. Request rejected.";
                 _logger.LogError("Error, not authorized. Request rejected.");
                 return response;
@@ -147,7 +148,7 @@ namespace Gartavia.API.Controllers.V1
             if (token == null)
             {
                 response.Message = "No token found";
-                Response.StatusCode = 204;
+                Response.StatusCode = StatusCodes.Status204NoContent;
                 Console.WriteLine("> Request failed");
                 return null;
             }
@@ -186,7 +187,7 @@ namespace Gartavia.API.Controllers.V1
             // message body, unlike GetTokenFromId, which answers a bad id with no body.
             if (string.IsNullOrWhiteSpace(auth) || string.IsNullOrWhiteSpace(tokenId))
             {
-                Response.StatusCode = 400;
+                Response.StatusCode = StatusCodes.Status400BadRequest;
                 response.Message = "Error, incomplete parameters. Request rejected.";
                 _logger.LogError("Error, incomplete parameters. Request rejected.");
                 return response;
@@ -197,14 +198,14 @@ namespace Gartavia.API.Controllers.V1
             if (!initializationService.CheckIfInitialized())
             {
                 _logger.LogError("Not initialized yet!");
-                Response.StatusCode = 400;
+                Response.StatusCode = StatusCodes.Status400BadRequest;
                 return null;
             }
 
             // handle if no Authentication header is sent
             if (string.IsNullOrWhiteSpace(Request.Headers["Authorization"]))
             {
-                Response.StatusCode = 401;
+                Response.StatusCode = StatusCodes.Status401Unauthorized;
                 response.Message = "Error, not authorized. Request rejected.";
                 _logger.LogError("Error, not authorized. Request rejected.");
                 return response;
@@ -216,7 +217,7 @@ namespace Gartavia.API.Controllers.V1
             // check if the sent key is correct
             if (!initializationService.CheckIfCorrectBearer(key))
             {
-                Response.StatusCode = 401;
+                Response.StatusCode = StatusCodes.Status401Unauthorized;
                 response.Message = "Error, not authorized. Request rejected.";
                 _logger.LogError("Error, not authorized. Request rejected.");
                 return response;
@@ -234,7 +235,7 @@ namespace Gartavia.API.Controllers.V1
                 _logger.LogError("Error, gamer auth is expired or does not exist. Request rejected.");
 
                 response.Message = "Error, gamer auth is expired or does not exist. Request rejected.";
-                Response.StatusCode = 403;
+                Response.StatusCode = StatusCodes.Status403Forbidden;
                 return response;
             }
 
@@ -245,7 +246,7 @@ namespace Gartavia.API.Controllers.V1
             // Not found gives 204 and a null body, the same as in GetTokenFromId.
             if (token == null)
             {
-                Response.StatusCode = 204;
+                Response.StatusCode = StatusCodes.Status204NoContent;
                 Console.WriteLine("> Request failed");
                 return null;
             }
@@ -280,7 +281,7 @@ namespace Gartavia.API.Controllers.V1
             // The access key is the only route value and must be non-whitespace.
             if (string.IsNullOrWhiteSpace(auth))
             {
-                Response.StatusCode = 400;
+                Response.StatusCode = StatusCodes.Status400BadRequest;
                 response.Message = "Error, incomplete parameters. Request rejected.";
                 _logger.LogError("Error, incomplete parameters. Request rejected.");
                 return response;
@@ -291,7 +292,7 @@ namespace Gartavia.API.Controllers.V1
             if (!initializationService.CheckIfInitialized())
             {
                 _logger.LogError("Not initialized yet!");
-                Response.StatusCode = 400;
+                Response.StatusCode = StatusCodes.Status400BadRequest;
                 return null;
             }
 
@@ -302,7 +303,7 @@ namespace Gartavia.API.Controllers.V1
             // handle if no Authentication header is sent
             if (string.IsNullOrWhiteSpace(Request.Headers["Authorization"]))
             {
-                Response.StatusCode = 401;
+                Response.StatusCode = StatusCodes.Status401Unauthorized;
                 response.Message = "Error, not authorized. Request rejected.";
                 _logger.LogError("Error, not authorized. Request rejected.");
                 return response;
@@ -314,7 +315,7 @@ namespace Gartavia.API.Controllers.V1
             // check if the sent key is correct
             if (!initializationService.CheckIfCorrectBearer(key))
             {
-                Response.StatusCode = 401;
+                Response.StatusCode = StatusCodes.Status401Unauthorized;
                 response.Message = "Error, not authorized. Request rejected.";
                 _logger.LogError("Error, not authorized. Request rejected.");
                 return response;
@@ -329,7 +330,7 @@ namespace Gartavia.API.Controllers.V1
                 _logger.LogError("Error, gamer auth is expired or does not exist. Request rejected.");
 
                 response.Message = "Error, gamer auth is expired or does not exist. Request rejected.";
-                Response.StatusCode = 403;
+                Response.StatusCode = StatusCodes.Status403Forbidden;
                 return response;
             }
 
@@ -340,7 +341,7 @@ namespace Gartavia.API.Controllers.V1
             // A null list gives 204 and a null body, matching the single-token endpoints.
             if (tokens == null)
             {
-                Response.StatusCode = 204;
+                Response.StatusCode = StatusCodes.Status204NoContent;
                 _logger.LogError("No tokens found.");
                 return null;
             }

@@ -181,9 +181,9 @@ namespace Gartavia.API.Controllers.V1
                 // Notifies the player with the original token id and amount; a false result, also
                 // for an identity that was not found, returns 400 with the incomplete-parameters
                 // message after the transaction was already initiated above.
-                var transactionRequest = await gartaviaService.SendGartaviaAirdrop(accountDto?.UserId, airdropRequestViewModel.TokenId, airdropRequestViewModel.Amount);
+                var notificationSent = await gartaviaService.SendGartaviaAirdrop(accountDto?.UserId, airdropRequestViewModel.TokenId, airdropRequestViewModel.Amount);
 
-                if (!transactionRequest)
+                if (!notificationSent)
                 {
                     Response.StatusCode = StatusCodes.Status400BadRequest;
                     response.Message = "Error, incomplete parameters. Request rejected.";
@@ -324,12 +324,12 @@ namespace Gartavia.API.Controllers.V1
                 // Passes the token's symbol, fixed values and the payload along with the requested
                 // amount in the last argument; the success log is written before the notification
                 // result is checked.
-                var transactionRequest = await gartaviaService.SendGartaviaABT(accountDto.UserId, tokenDto.Symbol, "XPX", transactionDto.Payload, 1, airdropRequestViewModel.Amount);
+                var notificationSent = await gartaviaService.SendGartaviaABT(accountDto.UserId, tokenDto.Symbol, "XPX", transactionDto.Payload, 1, airdropRequestViewModel.Amount);
 
                 _logger.LogSuccess(
                     $"> Distribute Requested");
 
-                if (!transactionRequest)
+                if (!notificationSent)
                 {
                     Response.StatusCode = StatusCodes.Status400BadRequest;
                     response.Message = "Error, incomplete parameters. Request rejected.";
@@ -436,15 +436,15 @@ namespace Gartavia.API.Controllers.V1
                 return response;
             }
 
-            // Both amounts are cast to double for the DTO, and the developer side and the gamer
-            // side each keep their own token and amount.
+            // Both amounts become doubles in the DTO, and the developer side and the gamer side
+            // each keep their own token and amount.
             var transactionRequestDto = new TransactionRequestDto()
             {
                 DeveloperToken = transactionRequestViewModel.DeveloperToken,
-                DeveloperTokenAmount = (double)transactionRequestViewModel.DeveloperTokenAmount,
+                DeveloperTokenAmount = transactionRequestViewModel.DeveloperTokenAmount,
                 GamerWalletAddress = walletAddress,
                 GamerToken = transactionRequestViewModel.GamerToken,
-                GamerTokenAmount = (double)transactionRequestViewModel.GamerTokenAmount,
+                GamerTokenAmount = transactionRequestViewModel.GamerTokenAmount,
                 Key = key
             };
 
@@ -461,11 +461,11 @@ namespace Gartavia.API.Controllers.V1
                 // The last argument carries the developer-side amount, the same slot that carries
                 // the requested amount in the distribute call, and the gamer amount comes just
                 // before it.
-                var transactionRequest = await gartaviaService.SendGartaviaABT(accountDto?.UserId, transactionRequestViewModel.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, (double)transactionRequestViewModel.GamerTokenAmount, (double)transactionRequestViewModel.DeveloperTokenAmount);
+                var notificationSent = await gartaviaService.SendGartaviaABT(accountDto?.UserId, transactionRequestViewModel.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, transactionRequestViewModel.GamerTokenAmount, transactionRequestViewModel.DeveloperTokenAmount);
 
                 _logger.LogSuccess($"> Exchange Requested");
 
-                if (!transactionRequest)
+                if (!notificationSent)
                 {
                     Response.StatusCode = StatusCodes.Status400BadRequest;
                     response.Message = "Error, incomplete parameters. Request rejected.";
@@ -579,7 +579,7 @@ namespace Gartavia.API.Controllers.V1
                 DeveloperTokenAmount = 0,
                 GamerWalletAddress = walletAddress,
                 GamerToken = transactionRequestViewModel.GamerToken,
-                GamerTokenAmount = (double)transactionRequestViewModel.GamerTokenAmount,
+                GamerTokenAmount = transactionRequestViewModel.GamerTokenAmount,
                 Key = key
             };
 
@@ -594,11 +594,11 @@ namespace Gartavia.API.Controllers.V1
                 // Like the DTO above, the notification takes DeveloperToken and
                 // DeveloperTokenAmount from the built request, so the player is told what the
                 // transaction holds, whatever the caller sent in those fields.
-                var transactionRequest = await gartaviaService.SendGartaviaABT(account?.UserId, transactionRequestDto.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, (double)transactionRequestViewModel.GamerTokenAmount, transactionRequestDto.DeveloperTokenAmount);
+                var notificationSent = await gartaviaService.SendGartaviaABT(account?.UserId, transactionRequestDto.DeveloperToken, transactionRequestViewModel.GamerToken, transactionDto.Payload, transactionRequestViewModel.GamerTokenAmount, transactionRequestDto.DeveloperTokenAmount);
 
                 _logger.LogSuccess($"> Send Token Requested");
 
-                if (!transactionRequest)
+                if (!notificationSent)
                 {
                     Response.StatusCode = StatusCodes.Status400BadRequest;
                     response.Message = "Error, incomplete parameters. Request rejected.";
