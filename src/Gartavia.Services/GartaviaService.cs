@@ -141,16 +141,16 @@ namespace Gartavia.Services
         /// <summary>
         /// This function gets the list of tokens of a user
         /// </summary>
-        /// <param name="auth">User API key</param>
+        /// <param name="walletAddress">Wallet address</param>
         /// <returns></returns>
-        public async Task<List<TokenDto>> GetGartaviaTokenListAsync(string auth)
+        public async Task<List<TokenDto>> GetGartaviaTokenListAsync(string walletAddress)
         {
             _logger.LogInfo($" Retreiving token list");
             List<TokenDto> tokenDtos = null;
             try
             {
                 var client = new RestClient(GetActiveAPI());
-                var request = new RestRequest($"wallets/{auth}/tokens");
+                var request = new RestRequest($"wallets/{walletAddress}/tokens");
                 request.Method = Method.GET;
                 var response = await client.ExecuteAsync<List<TokenDto>>(request);
                 if (response.IsSuccessful)

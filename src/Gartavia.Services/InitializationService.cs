@@ -90,15 +90,15 @@ namespace Gartavia.Services
             _salt = salt;
             // The secret comes from RandomTokenString given the operator's salt. This exact string
             // is returned to the caller, so any change here changes which token the operator sees.
-            var _accessSecret = CryptographyService.Encryption.RandomTokenString(_salt);
-            var encryptedPrivateKey = CryptographyService.Encryption.Encrypt(privateKey, _accessSecret);
-            string asymmetricallyEncryptedToken = CryptographyService.Encryption.EncryptAsymmetric(_accessSecret, _salt);
+            var accessSecret = CryptographyService.Encryption.RandomTokenString(_salt);
+            CryptographyService.Encryption.Encrypt(privateKey, accessSecret);
+            CryptographyService.Encryption.EncryptAsymmetric(accessSecret, _salt);
             // The flag and the node are set only after all three crypto calls return. If any of
             // them throws, isInitialized stays false and _node keeps its earlier value, although
             // _salt has already been overwritten.
             isInitialized = true;
             _node = node;
-            return _accessSecret;
+            return accessSecret;
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace Gartavia.Services
                 // The salt is prefilled from RandomTokenString given the configured secret
                 // setting, computed again each time the page is built. The field stays editable,
                 // so the submitted salt can differ from this generated value.
-                sb.Append(Gartavia.Core.Crypto.CryptographyService.Encryption.RandomTokenString(@configuration["secret"]));
+                sb.Append(Gartavia.Core.Crypto.CryptographyService.Encryption.RandomTokenString(configuration["secret"]));
                 sb.Append("</textarea>\n");
                 sb.Append("<label for=\"cars\">Custom Rules (coming soon):</label>\n");
                 // Disabled, so browsers leave this field out of the form submission and no rule
@@ -418,8 +418,7 @@ namespace Gartavia.Services
                 // cell added in the content above must be closed before this point.
                 sb.Append(GetPageFooter());
 
-                string page = sb.ToString(); ;
-                return page;
+                return sb.ToString();
             }
             catch (Exception e)
             {

@@ -7,7 +7,7 @@ namespace Gartavia.Services.Interface
     public interface IGartaviaService
     {
         Task<TokenDto> GetGartaviaTokenAsync(string tokenId);
-        Task<List<TokenDto>> GetGartaviaTokenListAsync(string auth);
+        Task<List<TokenDto>> GetGartaviaTokenListAsync(string walletAddress);
 
         Task<TokenDto> GetGartaviaTokenFromWalletAsync(string tokenId, string walletAddress);
         Task<string> GetGartaviaUserWallet(string auth);

@@ -7,7 +7,7 @@ namespace Gartavia.Services.Interface {
         string GenerateKeyPage(string accessToken);
         bool CheckIfInitialized();
         bool CheckIfCorrectBearer(string bearer);
-        string Initialize(string privateKey, string salt, Models.Enums.ENode node);
+        string Initialize(string privateKey, string salt, ENode node);
         ENode GetActiveNode();
         void SwitchNode(ENode node);
     }
